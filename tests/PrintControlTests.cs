@@ -140,6 +140,26 @@ namespace ValdaNex.Tests
 			pc.IESetHeaderFooter(true, "&w&bPage &p of &P");
 		}
 
+		[Fact]
+		public void PrintsWhenThereIsNoPageSetup()
+		{
+			Registry.CurrentUser.DeleteSubKeyTree(@"Software\Microsoft\Internet Explorer\PageSetup");
+			try
+			{
+				using (Printer printer = new Printer())
+				{
+					new PrintControl().Print("<p>Loan receipt</p>");
+					Assert.Equal("<p>Loan receipt</p>", Encoding.UTF8.GetString(printer.Received()));
+				}
+				Assert.Null(Registry.GetValue(PageSetup, "header", null));
+			}
+			finally
+			{
+				Registry.SetValue(PageSetup, "header", "&w&bPage &p of &P");
+				Registry.SetValue(PageSetup, "footer", "&u&b&d");
+			}
+		}
+
 		static void DoEvents()
 		{
 			for (int i = 0; i < 20; i++)

@@ -372,6 +372,8 @@ namespace ValdaNex
 			const bool bask = true;
 
 			RegistryKey oPageSetupKey = Registry.CurrentUser.OpenSubKey(sTheKey, bask);
+			if (oPageSetupKey == null)
+				return oValue;
 			Object oOldValue = oPageSetupKey.GetValue(sHF, oValue);
 
 			if (!oValue.Equals(oOldValue))
