@@ -103,9 +103,9 @@ namespace ValdaNex
 			try
 			{
 				// Find the 'default' printer
-				ManagementObjectSearcher ojs = new ManagementObjectSearcher(new ObjectQuery("SELECT * FROM Win32_Printer"));
+				ManagementObjectSearcher searcher = new ManagementObjectSearcher(new ObjectQuery("SELECT * FROM Win32_Printer"));
 
-				foreach (ManagementObject printer in ojs.Get())
+				foreach (ManagementObject printer in searcher.Get())
 					if ((bool) printer["Default"])
 					{
 						// Available and PrinterStatus values can be found at 
@@ -129,7 +129,7 @@ namespace ValdaNex
 		}
 
 		// Exit the application after n seconds
-		private void MyEvent(Object sender, EventArgs eArgs)
+		private void shutdownTimer_Tick(Object sender, EventArgs eArgs)
 		{
 			Application.Exit();
 		}
@@ -137,7 +137,7 @@ namespace ValdaNex
 		public void Print(String html)
 		{
 			// Set this to longer than the longest print
-			Timer t = new Timer();
+			Timer shutdownTimer = new Timer();
 
 			// Put the HTML on the control, this should be inclusive of all dependent resources
 			// e.g. it is not possible to print images that are included with a '../' path relative
@@ -201,8 +201,8 @@ namespace ValdaNex
 			bool bCashDraw = (html.IndexOf("opencashdrawersezme") > 0);
 			String defaultPrinter = LocalPrintServer.GetDefaultPrintQueue().FullName;
 			String networkAddress = LocalPrintServer.GetDefaultPrintQueue().QueuePort.Name;
-			int macStart = networkAddress.IndexOf('_') + 1;
-			String networkMAC = (networkAddress.Length >= macStart + 13) ? networkAddress.Substring(macStart, 13) : networkAddress.Substring(macStart);
+			int ipStart = networkAddress.IndexOf('_') + 1;
+			String networkIP = (networkAddress.Length >= ipStart + 13) ? networkAddress.Substring(ipStart, 13) : networkAddress.Substring(ipStart);
 
 			if(bCashDraw)
 			{
@@ -235,7 +235,7 @@ namespace ValdaNex
 					// Okay, that failed, try network
 					try
 					{
-						String portName = "tcp:" + networkMAC;
+						String portName = "tcp:" + networkIP;
 						String portSettings = "";
 						port = Factory.I.GetPort(portName, portSettings, 10000);
 					}
@@ -301,9 +301,9 @@ namespace ValdaNex
 			// Start a shutdown timer
 			try
 			{
-				t.Interval = 40000;
-				t.Start();
-				t.Tick += new EventHandler(this.MyEvent);
+				shutdownTimer.Interval = 40000;
+				shutdownTimer.Start();
+				shutdownTimer.Tick += new EventHandler(this.shutdownTimer_Tick);
 			}
 			catch(System.IO.IOException ex)
 			{
@@ -369,9 +369,9 @@ namespace ValdaNex
 		{
 			String sHF = isHeader ? "header" : "footer";
 			const string sTheKey = @"Software\Microsoft\Internet Explorer\PageSetup";
-			const bool bask = true;
+			const bool bWritable = true;
 
-			RegistryKey oPageSetupKey = Registry.CurrentUser.OpenSubKey(sTheKey, bask);
+			RegistryKey oPageSetupKey = Registry.CurrentUser.OpenSubKey(sTheKey, bWritable);
 			if (oPageSetupKey == null)
 				return oValue;
 			Object oOldValue = oPageSetupKey.GetValue(sHF, oValue);
